@@ -1,5 +1,7 @@
 namespace WelnoVik
 {
+	using System.Runtime.InteropServices;
+
 	/// <summary>
 	/// Keeps an optional client-access pointer and the last error code. Server error IDs are
 	/// translated to message resource IDs here.
@@ -36,6 +38,44 @@ namespace WelnoVik
 		public long GetLastExceptionErrorCode()
 		{
 			return this.mLastErrorCode;
+		}
+
+		/// <summary>
+		/// Passes a status message to the host, or drops it when no client access was handed in.
+		/// </summary>
+		public void SendStatusMessage(int iMsgID, string str1, string str2, bool bFlag)
+		{
+			if (this.mpIATSClientAccess == null)
+			{
+				return;
+			}
+
+			System.IntPtr szText1 = Marshal.StringToHGlobalAnsi(str1);
+			System.IntPtr szText2 = Marshal.StringToHGlobalAnsi(str2);
+			void* pStatusMessage = (*(void***)this.mpIATSClientAccess)[0];
+
+			((delegate*<IATSClientAccess*, int, sbyte*, sbyte*, bool, void>)pStatusMessage)(
+				this.mpIATSClientAccess, iMsgID, (sbyte*)szText1, (sbyte*)szText2, bFlag);
+
+			Marshal.FreeHGlobal(szText1);
+			Marshal.FreeHGlobal(szText2);
+		}
+
+		/// <summary>
+		/// The server gives its error ID as the exception's message; any other exception counts as
+		/// -1. The ID is kept as the last error code and its message resource ID is sent.
+		/// </summary>
+		public void SendExceptionMessage(System.Exception exception, string strText)
+		{
+			long iErrorID;
+
+			if (!long.TryParse(exception.Message, out iErrorID))
+			{
+				iErrorID = -1;
+			}
+
+			this.mLastErrorCode = iErrorID;
+			SendStatusMessage(GetErrorMessageResID(iErrorID), strText, exception.Message, false);
 		}
 
 		/// <summary>

@@ -100,6 +100,49 @@ namespace WelnoVik
 			return bReturn;
 		}
 
+		public void SetWorkspace(string strWorkspace, bool bEnforced)
+		{
+			WorkspaceEntry	entry = null;
+
+			entry = GetWorkspaceEntry(0);
+			entry.mWorkspace = strWorkspace;
+			mEnforced = bEnforced;
+		}
+
+		/// <summary>
+		/// True when a main workspace is set and exists, and the path lies inside one of the
+		/// workspaces.
+		/// </summary>
+		public bool VerifyWorkspace(string strPath)
+		{
+			int iIndex;
+
+			if (GetWorkspace().Length == 0 || !Exists())
+			{
+				return false;
+			}
+
+			return RemoveWorkspace(strPath, out iIndex) != null;
+		}
+
+		/// <summary>
+		/// Maps a local path to its vault path: the vault root of the workspace that holds it, then
+		/// the rest of the path with virtual delimiters. Null outside every workspace.
+		/// </summary>
+		public string GetVaultPath(string strLocalPath)
+		{
+			int iIndex;
+			string strReturn = RemoveWorkspace(strLocalPath, out iIndex);
+
+			if (strReturn != null)
+			{
+				strReturn = GetWorkspaceEntry(iIndex).mVaultRoot +
+					strReturn.Replace(VaultDefs.PATH_DELIM, VaultDefs.VIRTUAL_PATH_DELIM);
+			}
+
+			return strReturn;
+		}
+
 		public bool AddLibraryWorkspace(string strWorkspace, string strVaultRoot)
 		{
 			WorkspaceEntry	entry;
