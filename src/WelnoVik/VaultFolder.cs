@@ -57,9 +57,9 @@ namespace WelnoVik
 		public void BuildCache(Folder folder)
 		{
 			Folder[] folders = CallServer(service => service.GetFoldersByParentId(folder.Id), folder.FullName);
-			File[] files = CallServer(service => service.GetLatestFilesByFolderId(folder.Id), folder.FullName);
+			File[] files = folders == null ? null : CallServer(service => service.GetLatestFilesByFolderId(folder.Id), folder.FullName);
 
-			if (folders != null && files != null)
+			if (files != null)
 			{
 				mRoot = folder;
 				mFolders = folders;
