@@ -143,8 +143,8 @@ internal partial class Module1
 	/// <summary>
 	/// Writes each file's status into the list, from file iStartIndex on, and adds the file to the
 	/// history: 0x40 outside every workspace, 0x1 not in the vault, 0x2 when the local copy differs
-	/// from the vault's. A cancel request (offset 456) stops the run before the next file and gives
-	/// -1; the request is cleared when the run ends.
+	/// from the vault's or is not on disk. A cancel request (offset 456) stops the run before the next
+	/// file and gives -1; the request is cleared when the run ends.
 	/// </summary>
 	internal unsafe static int jr(WelnoVik.ATSProvider* e, ATSFileList* atsFileList, uint atsOptions, bool bFlag, uint iStartIndex)
 	{
@@ -172,7 +172,7 @@ internal partial class Module1
 				{
 					status = WelnoVik.VaultDefs.STATUS_NOT_IN_VAULT;
 				}
-				else if (file.Cksum != wrapper.GetVaultManager().GetChecksum(path))
+				else if (!File.Exists(path) || file.Cksum != wrapper.GetVaultManager().GetChecksum(path))
 				{
 					status = WelnoVik.VaultDefs.STATUS_MODIFIED;
 				}

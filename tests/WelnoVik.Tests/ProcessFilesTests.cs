@@ -26,14 +26,16 @@ public unsafe class ProcessFilesTests
 	{
 		(TestHost host, string[] files) = OpenProject();
 		VaultFileHistory history = VaultFileHistory.GetVaultFileHistory();
+		// c.DWG is in the vault but not fetched into the workspace.
+		files = files.Append(Path.Combine(host.Workspace, "c.DWG")).ToArray();
 
 		(int result, uint[] status) = host.ProcessFiles(files);
 
 		Assert.Equal(0, result);
-		Assert.Equal(new uint[] { 0, 0x2, 0x1, 0x40 }, status);
-		for (int i = 0; i < 4; i++)
+		Assert.Equal(new uint[] { 0, 0x2, 0x1, 0x40, 0x2 }, status);
+		for (int i = 0; i < 5; i++)
 		{
-			VaultFile file = history.GetVaultFile(history.NumFiles() - 4 + i);
+			VaultFile file = history.GetVaultFile(history.NumFiles() - 5 + i);
 			Assert.Equal((files[i], status[i]), (file.mLocalPath, file.mStatus));
 		}
 	}
