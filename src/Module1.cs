@@ -1231,6 +1231,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseIATSProvider(IATSProvider* pIATSProvider)
 	{
+		Marshal.FreeHGlobal((IntPtr)pIATSProvider);
 	}
 
 	internal static void DllEnsureInit()
