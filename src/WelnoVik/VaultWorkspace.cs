@@ -246,10 +246,10 @@ namespace WelnoVik
 			{
 				entry = GetWorkspaceEntry(iCurIndex);
 				// Adds the delimiter so that "c:\ws" does not match "c:\ws2\file". Matching
-				// ignores case.
+				// ignores case. An entry with no workspace set matches nothing.
 				strWorkspace = entry.mWorkspace.ToLower() + VaultDefs.PATH_DELIM;
 
-				if (strTempFilename.StartsWith(strWorkspace))
+				if (entry.mWorkspace.Length != 0 && strTempFilename.StartsWith(strWorkspace))
 				{
 					iIndex = iCurIndex;
 					break;

@@ -38,6 +38,10 @@ public unsafe class ProcessFilesTests
 			VaultFile file = history.GetVaultFile(history.NumFiles() - 5 + i);
 			Assert.Equal((files[i], status[i]), (file.mLocalPath, file.mStatus));
 		}
+
+		// With no workspace set, every file lies outside.
+		TestHost bare = new TestHost("[Vault]\nServer={vault}\n");
+		Assert.Equal(new uint[] { 0x40 }, bare.ProcessFiles(Path.Combine(bare.Workspace, "a.dwg")).Status);
 	}
 
 	[Fact]
