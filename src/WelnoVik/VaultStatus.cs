@@ -80,7 +80,7 @@ namespace WelnoVik
 
 		/// <summary>
 		/// Translates a server error ID into a string resource ID. Any unlisted ID, including gaps
-		/// such as 154, 176 to 178, 1010 and 1200 to 1399, gives -1, and callers must treat -1 as
+		/// such as 154, 176 to 178, 1010 and 1201 to 1399, gives -1, and callers must treat -1 as
 		/// "no message".
 		/// </summary>
 		private int GetErrorMessageResID(long iErrorID)
