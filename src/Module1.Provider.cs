@@ -59,7 +59,7 @@ internal partial class Module1
 	/// Loads the saved workspace, when there is one: its vault root, its folder and whether it is
 	/// enforced. The explore folder is then rebuilt at the root.
 	/// </summary>
-	internal unsafe static void la(WelnoVik.ATSProvider* e)
+	internal unsafe static void LoadWorkspaceSettings(WelnoVik.ATSProvider* e)
 	{
 		string folder = ReadSetting(WelnoVik.VaultDefs.SETTINGS_WORKSPACE, WelnoVik.VaultDefs.SETTINGS_FOLDER, "");
 		if (folder.Length == 0)
@@ -68,14 +68,14 @@ internal partial class Module1
 		}
 		WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace().SetRoot(
 			ReadSetting(WelnoVik.VaultDefs.SETTINGS_WORKSPACE, WelnoVik.VaultDefs.SETTINGS_ROOT, WelnoVik.VaultDefs.DEFAULT_VAULT_ROOT));
-		ku(e, folder, ReadSetting(WelnoVik.VaultDefs.SETTINGS_WORKSPACE, WelnoVik.VaultDefs.SETTINGS_ENFORCED, "0") == "1", false);
-		lg(e);
+		SetMainWorkspace(e, folder, ReadSetting(WelnoVik.VaultDefs.SETTINGS_WORKSPACE, WelnoVik.VaultDefs.SETTINGS_ENFORCED, "0") == "1", false);
+		ResetExploreFolder(e);
 	}
 
 	/// <summary>
 	/// Sets the main workspace; with bSave it is written to the settings too.
 	/// </summary>
-	internal unsafe static void ku(WelnoVik.ATSProvider* e, string strFolder, bool bEnforced, bool bSave)
+	internal unsafe static void SetMainWorkspace(WelnoVik.ATSProvider* e, string strFolder, bool bEnforced, bool bSave)
 	{
 		WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace().SetWorkspace(strFolder, bEnforced);
 		if (bSave)
@@ -88,7 +88,7 @@ internal partial class Module1
 	/// Shows the workspace's vault root in the explore folder, with nothing to go back to. Nothing
 	/// changes when the vault lacks that folder.
 	/// </summary>
-	internal unsafe static void lg(WelnoVik.ATSProvider* e)
+	internal unsafe static void ResetExploreFolder(WelnoVik.ATSProvider* e)
 	{
 		Vault7WebServices.VaultDocumentService.Folder folder = WelnoVik.VaultFolder.GetFolderByPath(
 			WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace().GetRoot());
@@ -105,7 +105,7 @@ internal partial class Module1
 	/// the files that the dialog's filters let through. False when there is no current folder.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool kl(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
+	internal unsafe static bool FillExploreDialog(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
 	{
 		WelnoVik.VaultFolder chunk = WelnoVik.VaultFolderList.GetVaultFolderList().GetVaultFolder(*(int*)((nint)e + 464));
 		if (chunk.GetRoot() == null)
@@ -146,7 +146,7 @@ internal partial class Module1
 	/// from the vault's or is not on disk. A cancel request (offset 456) stops the run before the next
 	/// file and gives -1; the request is cleared when the run ends.
 	/// </summary>
-	internal unsafe static int jr(WelnoVik.ATSProvider* e, ATSFileList* atsFileList, uint atsOptions, bool bFlag, uint iStartIndex)
+	internal unsafe static int ProcessFileList(WelnoVik.ATSProvider* e, ATSFileList* atsFileList, uint atsOptions, bool bFlag, uint iStartIndex)
 	{
 		WelnoVik.ATSProviderWrapper wrapper = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper();
 		int result = 0;
@@ -184,7 +184,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static void lw()
+	internal static void ThrowVectorTooLong()
 	{
 		throw new InvalidOperationException("vector<T> too long");
 	}
@@ -192,7 +192,7 @@ internal partial class Module1
 	/// <summary>
 	/// Allocates _Count strings of 28 bytes; the vector keeps the address as a 32-bit int.
 	/// </summary>
-	internal unsafe static int lz(uint _Count, int __unnamed001)
+	internal unsafe static int AllocateStrings(uint _Count, int __unnamed001)
 	{
 		return (int)@new(_Count * 28);
 	}

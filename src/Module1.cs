@@ -787,11 +787,11 @@ internal partial class Module1
 		chunk3 = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultManager();
 		chunk2 = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultStatus();
 		chunk = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace();
-		// When no workspace is set, la(e) is called before verification, so VerifyWorkspace sees
-		// whatever that call leaves.
+		// When no workspace is set, LoadWorkspaceSettings(e) is called before verification, so
+		// VerifyWorkspace sees whatever that call leaves.
 		if (chunk.GetWorkspace() == null || chunk.GetWorkspace().Length == 0)
 		{
-			la(e);
+			LoadWorkspaceSettings(e);
 		}
 		*(sbyte*)((nint)e + 25) = 1;
 		// The project-open flag at offset 25 is already set at this point, so it stays set even
@@ -842,8 +842,8 @@ internal partial class Module1
 		{
 			return -1;
 		}
-		ku(e, new string(szWorkingFolder), false, true);
-		lg(e);
+		SetMainWorkspace(e, new string(szWorkingFolder), false, true);
+		ResetExploreFolder(e);
 		chunk = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultManager();
 		// The manager cache is emptied after the folder change so no entries built for the old
 		// folder remain. The flag at 26 is then set, as after a passed verification.
@@ -855,7 +855,7 @@ internal partial class Module1
 
 	internal unsafe static int ProcessFiles(WelnoVik.ATSProvider* e, ATSFileList* atsFileList, uint atsOptions)
 	{
-		int result = jr(e, atsFileList, atsOptions, false, 0u);
+		int result = ProcessFileList(e, atsFileList, atsOptions, false, 0u);
 		return result;
 	}
 
@@ -901,7 +901,7 @@ internal partial class Module1
 
 	internal unsafe static void OnExploreDialogInit(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
 	{
-		kl((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
+		FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
 	/// <summary>
@@ -1040,7 +1040,7 @@ internal partial class Module1
 			*(long*)((nint)e - 20 + 472) = chunk2.Id;
 		}
 		chunk.BuildCache(chunk4);
-		return kl((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
+		return FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
 	/// <summary>
@@ -1080,7 +1080,7 @@ internal partial class Module1
 			*(long*)((nint)e - 20 + 472) = chunk3.Id;
 		}
 		chunk.BuildCache(chunk2);
-		return kl((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
+		return FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
 	/// <summary>
@@ -1125,7 +1125,7 @@ internal partial class Module1
 		long num = *(long*)((nint)e - 20 + 472);
 		*(long*)((nint)e - 20 + 472) = -1;
 		chunk.BuildCache(num);
-		return kl((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
+		return FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
 	internal unsafe static void DestructContainerA(std.ad* e)
@@ -1152,7 +1152,8 @@ internal partial class Module1
 			return false;
 		}
 		// This is the largest element count whose byte size fits in 32 bits: 153391689 * 28 =
-		// 4294967292, just under 2^32. A request above it goes to lw() and is never allocated.
+		// 4294967292, just under 2^32. A request above it goes to ThrowVectorTooLong() and is never
+		// allocated.
 		uint num = 153391689u;
 		uint num2;
 		// num is a non-zero constant, so num2 always ends up equal to num. The fallback to 1 is
@@ -1167,11 +1168,11 @@ internal partial class Module1
 		}
 		if (num2 < _Capacity)
 		{
-			lw();
+			ThrowVectorTooLong();
 		}
 		else
 		{
-			*(int*)((nint)e + 4) = lz(_Capacity, 0);
+			*(int*)((nint)e + 4) = AllocateStrings(_Capacity, 0);
 			*(int*)((nint)e + 8) = *(int*)((nint)e + 4);
 			*(int*)((nint)e + 12) = *(int*)((nint)e + 4) + (int)_Capacity * 28;
 		}
@@ -1273,7 +1274,7 @@ internal partial class Module1
 	internal static bool IsPerProcessInitializationNeeded()
 	{
 		int num;
-		num = ((mg() && !hr) || (mh() && !ht && __native_startup_state == __enative_startup_state.__uninitialized)) ? 1 : 0;
+		num = ((HasPerProcessState() && !PerProcessStageDone) || (HasNativeState() && !NativeStageDone && __native_startup_state == __enative_startup_state.__uninitialized)) ? 1 : 0;
 		return (byte)num != 0;
 	}
 
@@ -1315,7 +1316,7 @@ internal partial class Module1
 	internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* cliHelper)
 	{
 		StringHolderSet((bi*)cliHelper, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		mj();
+		RunDefaultDomainCallback();
 	}
 
 	[DebuggerStepThrough]
@@ -1331,20 +1332,20 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Runs the exit callbacks and resets the startup state only when hx is set. hr and ht are
-	/// cleared on every call.
+	/// Runs the exit callbacks and resets the startup state only when NativeStageDoneHere is set.
+	/// PerProcessStageDone and NativeStageDone are cleared on every call.
 	/// </summary>
 	internal unsafe static int NativeExitCallback(void* cookie)
 	{
 		_exit_callback();
-		hr = false;
-		if (hx)
+		PerProcessStageDone = false;
+		if (NativeStageDoneHere)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			hx = false;
+			NativeStageDoneHere = false;
 		}
-		ht = false;
+		NativeStageDone = false;
 		return 0;
 	}
 
@@ -1365,13 +1366,13 @@ internal partial class Module1
 		{
 			return;
 		}
-		// The decrement happens before the exit callbacks run. na() is called only by whichever
-		// path brings hu to zero.
-		int num = Interlocked.Decrement(ref hu);
+		// The decrement happens before the exit callbacks run. ExitLastDomain() is called only by
+		// whichever path brings LoadedDomainCount to zero.
+		int num = Interlocked.Decrement(ref LoadedDomainCount);
 		_app_exit_callback();
 		if (num == 0)
 		{
-			na();
+			ExitLastDomain();
 		}
 	}
 
@@ -1385,11 +1386,11 @@ internal partial class Module1
 	{
 		try
 		{
-			int num = Interlocked.Decrement(ref hu);
+			int num = Interlocked.Decrement(ref LoadedDomainCount);
 			AppDomainExit();
 			if (num == 0)
 			{
-				na();
+				ExitLastDomain();
 			}
 		}
 		catch (Exception ex)
@@ -1416,7 +1417,7 @@ internal partial class Module1
 		{
 			StringHolderSet((bi*)cliHelper, "The C++ module failed to load.\n");
 			// The increment and the flag are set inside a constrained finally block so that a
-			// thread abort cannot land between them. That keeps flag true exactly when hu was
+			// thread abort cannot land between them. That keeps flag true exactly when LoadedDomainCount was
 			// raised, and the catch blocks rely on it to decide whether Cleanup must undo it.
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
@@ -1424,10 +1425,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref hu);
+				Interlocked.Increment(ref LoadedDomainCount);
 				flag = true;
 			}
-			mx(cliHelper);
+			RunLoadStages(cliHelper);
 		}
 		catch (Exception ex)
 		{
@@ -1537,7 +1538,7 @@ internal partial class Module1
 		{
 			object obj = new object();
 			AppDomainAnchor = null;
-			nm(obj);
+			SetAppDomainAnchor(obj);
 			AppDomainAnchorCount = 0;
 		}
 		AppDomainAnchorCount++;
@@ -1552,7 +1553,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Each acquire must be matched by one release. When the count reaches zero, no() is called.
+	/// Each acquire must be matched by one release. When the count reaches zero,
+	/// FreeAppDomainAnchor() is called.
 	/// </summary>
 	[DebuggerStepThrough]
 	internal static void ReleaseAppDomainAnchor()
@@ -1560,7 +1562,7 @@ internal partial class Module1
 		AppDomainAnchorCount--;
 		if (AppDomainAnchorCount == 0)
 		{
-			no();
+			FreeAppDomainAnchor();
 		}
 	}
 
@@ -1577,9 +1579,9 @@ internal partial class Module1
 		if (TryAcquireAppDomainAnchor() == flag)
 		{
 			System.IntPtr ptr = Marshal.AllocHGlobal(128);
-			ie = (void**)_encode_pointer(ptr.ToPointer());
-			ig = ie;
-			id = 32u;
+			__onexitbegin_m = (void**)_encode_pointer(ptr.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size_m = 32u;
 			result = 1;
 		}
 		return result;

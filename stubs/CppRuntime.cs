@@ -1,5 +1,5 @@
 // Stand-in for the C++ runtime's start-up of a mixed module: its state fields, the load stages
-// (mx), the exit lists, the domain anchor and the runtime functions that Module1 calls
+// (RunLoadStages), the exit lists, the domain anchor and the runtime functions that Module1 calls
 // (_encode_pointer, _decode_pointer, _cexit, RegisterModuleUninitializer, and the module-load
 // exceptions), as managed code.
 using System;
@@ -28,26 +28,26 @@ internal partial class Module1
 	/// <summary>
 	/// The number of domains that loaded the module.
 	/// </summary>
-	internal static int hu;
+	internal static int LoadedDomainCount;
 
 	/// <summary>
-	/// hr: the per-process stage is done; ht: the native stage is done; hx: this load did the
-	/// native stage, so NativeExitCallback runs _cexit.
+	/// PerProcessStageDone: the per-process stage is done; NativeStageDone: the native stage is
+	/// done; NativeStageDoneHere: this load did the native stage, so NativeExitCallback runs _cexit.
 	/// </summary>
-	internal static bool hr;
+	internal static bool PerProcessStageDone;
 
-	internal static bool ht;
+	internal static bool NativeStageDone;
 
-	internal static bool hx;
+	internal static bool NativeStageDoneHere;
 
 	/// <summary>
 	/// Begin, end (both encoded) and size of the per-process exit list.
 	/// </summary>
-	internal static unsafe void** ie;
+	internal static unsafe void** __onexitbegin_m;
 
-	internal static unsafe void** ig;
+	internal static unsafe void** __onexitend_m;
 
-	internal static uint id;
+	internal static uint __exit_list_size_m;
 
 	static readonly nint PointerCookie = (nint)new Random().Next(1, int.MaxValue);
 
@@ -61,7 +61,7 @@ internal partial class Module1
 		nameof(ResetInitializedPerProcess), nameof(ResetInitializedPerAppDomain),
 	};
 
-	internal unsafe static void mx(b.LanguageSupport* cliHelper)
+	internal unsafe static void RunLoadStages(b.LanguageSupport* cliHelper)
 	{
 		foreach (string name in PerDomainInitializers)
 		{
@@ -80,20 +80,20 @@ internal partial class Module1
 
 		StringHolderSet((bi*)cliHelper, "The C++ module failed to load during native initialization.\n");
 		InitializedNative = b.Progress.State.Started;
-		if (mh() && IsNativeInitializationNeeded() && __native_startup_state == __enative_startup_state.__uninitialized)
+		if (HasNativeState() && IsNativeInitializationNeeded() && __native_startup_state == __enative_startup_state.__uninitialized)
 		{
 			__native_startup_state = __enative_startup_state.__initialized;
-			ht = true;
-			hx = true;
+			NativeStageDone = true;
+			NativeStageDoneHere = true;
 		}
 		InitializedNative = b.Progress.State.Finished;
 
 		StringHolderSet((bi*)cliHelper, "The C++ module failed to load during process initialization.\n");
 		InitializedPerProcess = b.Progress.State.Started;
-		if (mg() && !hr)
+		if (HasPerProcessState() && !PerProcessStageDone)
 		{
 			_initatexit_m();
-			hr = true;
+			PerProcessStageDone = true;
 		}
 		InitializedPerProcess = b.Progress.State.Finished;
 
@@ -109,7 +109,7 @@ internal partial class Module1
 	/// <summary>
 	/// This module has a per-process exit list to set up.
 	/// </summary>
-	internal static bool mg()
+	internal static bool HasPerProcessState()
 	{
 		return true;
 	}
@@ -117,7 +117,7 @@ internal partial class Module1
 	/// <summary>
 	/// This module has native state to set up: the C runtime that _cexit flushes.
 	/// </summary>
-	internal static bool mh()
+	internal static bool HasNativeState()
 	{
 		return true;
 	}
@@ -125,22 +125,22 @@ internal partial class Module1
 	/// <summary>
 	/// Runs the default domain's callback; here the module's domain is the only one.
 	/// </summary>
-	internal unsafe static void mj()
+	internal unsafe static void RunDefaultDomainCallback()
 	{
 		DefaultDomainCallback(null);
 	}
 
-	internal unsafe static void na()
+	internal unsafe static void ExitLastDomain()
 	{
 		NativeExitCallback(null);
 	}
 
-	internal unsafe static void nm(object obj)
+	internal unsafe static void SetAppDomainAnchor(object obj)
 	{
 		AppDomainAnchor = GCHandle.ToIntPtr(GCHandle.Alloc(obj)).ToPointer();
 	}
 
-	internal unsafe static void no()
+	internal unsafe static void FreeAppDomainAnchor()
 	{
 		GCHandle.FromIntPtr(new IntPtr(AppDomainAnchor)).Free();
 		AppDomainAnchor = null;
@@ -153,7 +153,7 @@ internal partial class Module1
 
 	internal unsafe static void _exit_callback()
 	{
-		RunExitList(ref ie, ref ig, ref id);
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size_m);
 	}
 
 	/// <summary>

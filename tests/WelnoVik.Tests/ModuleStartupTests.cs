@@ -25,27 +25,27 @@ public unsafe class ModuleStartupTests
 	public void LoadRunsEveryStageAndUnloadRunsBothExitListsOnce()
 	{
 		Assert.Equal(1, Module1.Initialized);
-		Assert.Equal(1, Module1.hu);
+		Assert.Equal(1, Module1.LoadedDomainCount);
 		Assert.Equal(b.Progress.State.Finished, Module1.InitializedNative);
 		Assert.Equal(b.Progress.State.Finished, Module1.InitializedPerProcess);
 		Assert.Equal(b.Progress.State.Finished, Module1.InitializedPerAppDomain);
-		Assert.True(Module1.hr && Module1.ht && Module1.hx);
-		Assert.True(Module1.ie != null && Module1.__onexitbegin_app_domain != null);
-		Assert.Equal(32u, Module1.id);
+		Assert.True(Module1.PerProcessStageDone && Module1.NativeStageDone && Module1.NativeStageDoneHere);
+		Assert.True(Module1.__onexitbegin_m != null && Module1.__onexitbegin_app_domain != null);
+		Assert.Equal(32u, Module1.__exit_list_size_m);
 		Assert.Equal(32u, Module1.__exit_list_size_app_domain);
 		Assert.Equal(2, Module1.AppDomainAnchorCount);
 
 		AddExitEntry(ref Module1.__onexitend_app_domain, &OnAppDomainExit);
-		AddExitEntry(ref Module1.ig, &OnProcessExit);
+		AddExitEntry(ref Module1.__onexitend_m, &OnProcessExit);
 		Module1.DomainUnload(null, EventArgs.Empty);
 		Module1.DomainUnload(null, EventArgs.Empty);
 
 		Assert.Equal(1, appDomainExits);
 		Assert.Equal(1, processExits);
-		Assert.Equal(0, Module1.hu);
-		Assert.True(Module1.ie == null && Module1.__onexitbegin_app_domain == null);
+		Assert.Equal(0, Module1.LoadedDomainCount);
+		Assert.True(Module1.__onexitbegin_m == null && Module1.__onexitbegin_app_domain == null);
 		Assert.False(Module1.HasAppDomainAnchor());
-		Assert.False(Module1.hr || Module1.hx);
+		Assert.False(Module1.PerProcessStageDone || Module1.NativeStageDoneHere);
 	}
 
 	[Fact]
