@@ -107,23 +107,23 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool FillExploreDialog(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
 	{
-		WelnoVik.VaultFolder chunk = WelnoVik.VaultFolderList.GetVaultFolderList().GetVaultFolder(*(int*)((nint)e + 464));
-		if (chunk.GetRoot() == null)
+		WelnoVik.VaultFolder exploreFolder = WelnoVik.VaultFolderList.GetVaultFolderList().GetVaultFolder(*(int*)((nint)e + 464));
+		if (exploreFolder.GetRoot() == null)
 		{
 			return false;
 		}
 		void** table = *(void***)pIWelnoVikExploreDialog;
 		((delegate*<IWelnoVikExploreDialog*, void>)table[0])(pIWelnoVikExploreDialog);
-		IntPtr szPath = Marshal.StringToHGlobalAnsi(chunk.GetRoot().FullName);
+		IntPtr szPath = Marshal.StringToHGlobalAnsi(exploreFolder.GetRoot().FullName);
 		((delegate*<IWelnoVikExploreDialog*, sbyte*, void>)table[2])(pIWelnoVikExploreDialog, (sbyte*)szPath);
 		Marshal.FreeHGlobal(szPath);
-		foreach (Vault7WebServices.VaultDocumentService.Folder folder in chunk.GetFolders())
+		foreach (Vault7WebServices.VaultDocumentService.Folder folder in exploreFolder.GetFolders())
 		{
 			AddExploreEntry(pIWelnoVikExploreDialog, folder.Name, true);
 		}
 		sbyte* szFilter = ((delegate*<IWelnoVikExploreDialog*, sbyte*>)table[3])(pIWelnoVikExploreDialog);
 		string[] filters = szFilter == null ? null : new string(szFilter).Split(WelnoVik.VaultDefs.EXPLORER_FILTER_DELIM.ToCharArray());
-		foreach (Vault7WebServices.VaultDocumentService.File file in chunk.GetFiles())
+		foreach (Vault7WebServices.VaultDocumentService.File file in exploreFolder.GetFiles())
 		{
 			if (MatchesFilter(e, filters, file.Name))
 			{

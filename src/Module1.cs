@@ -772,41 +772,32 @@ internal partial class Module1
 		sbyte* szComment,
 		uint atsOptions)
 	{
-		WelnoVik.VaultWorkspace chunk = null;
-		WelnoVik.VaultStatus chunk2 = null;
-		WelnoVik.VaultManager chunk3 = null;
-
-		chunk3 = null;
-		chunk2 = null;
-		chunk = null;
-
 		if (*(byte*)((nint)e + 24) == 0)
 		{
 			return -1;
 		}
-		chunk3 = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultManager();
-		chunk2 = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultStatus();
-		chunk = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace();
+		WelnoVik.VaultStatus status = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultStatus();
+		WelnoVik.VaultWorkspace workspace = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace();
 		// When no workspace is set, LoadWorkspaceSettings(e) is called before verification, so
 		// VerifyWorkspace sees whatever that call leaves.
-		if (chunk.GetWorkspace() == null || chunk.GetWorkspace().Length == 0)
+		if (workspace.GetWorkspace() == null || workspace.GetWorkspace().Length == 0)
 		{
 			LoadWorkspaceSettings(e);
 		}
 		*(sbyte*)((nint)e + 25) = 1;
 		// The project-open flag at offset 25 is already set at this point, so it stays set even
 		// when verification fails and -1 is returned. Only the flag at 26 depends on success.
-		if (!chunk.VerifyWorkspace(new string(szPath)))
+		if (!workspace.VerifyWorkspace(new string(szPath)))
 		{
 			// Status 109 reports a failed verification and 110 a passed one. Both carry the path
 			// and the current workspace.
-			chunk2.SendStatusMessage(109, new string(szPath), chunk.GetWorkspace(), false);
+			status.SendStatusMessage(109, new string(szPath), workspace.GetWorkspace(), false);
 			return -1;
 		}
 		else
 		{
 			*(sbyte*)((nint)e + 26) = 1;
-			chunk2.SendStatusMessage(110, new string(szPath), chunk.GetWorkspace(), false);
+			status.SendStatusMessage(110, new string(szPath), workspace.GetWorkspace(), false);
 		}
 		return 0;
 	}
@@ -829,25 +820,19 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int SetWorkingFolder(WelnoVik.ATSProvider* e, sbyte* szWorkingFolder)
 	{
-		WelnoVik.VaultManager chunk = null;
-		WelnoVik.VaultWorkspace chunk2 = null;
-
-		chunk = null;
 		if (szWorkingFolder == null)
 		{
 			return -1;
 		}
-		chunk2 = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace();
-		if (chunk2.IsEnforced())
+		if (WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultWorkspace().IsEnforced())
 		{
 			return -1;
 		}
 		SetMainWorkspace(e, new string(szWorkingFolder), false, true);
 		ResetExploreFolder(e);
-		chunk = WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultManager();
 		// The manager cache is emptied after the folder change so no entries built for the old
 		// folder remain. The flag at 26 is then set, as after a passed verification.
-		chunk.EmptyCache();
+		WelnoVik.ATSProviderWrapper.GetATSProviderWrapper().GetVaultManager().EmptyCache();
 		*(sbyte*)((nint)e + 26) = 1;
 		int result = 1;
 		return result;
@@ -881,17 +866,13 @@ internal partial class Module1
 		int iEntryIndex,
 		HWND__* hHistoryDialog)
 	{
-		WelnoVik.VaultFile chunk = null;
-		WelnoVik.VaultFileHistory chunk2 = null;
-
-		chunk = null;
-		chunk2 = WelnoVik.VaultFileHistory.GetVaultFileHistory();
-		if (iEntryIndex < 0 || iEntryIndex >= chunk2.NumFiles())
+		WelnoVik.VaultFileHistory history = WelnoVik.VaultFileHistory.GetVaultFileHistory();
+		if (iEntryIndex < 0 || iEntryIndex >= history.NumFiles())
 		{
 			return false;
 		}
-		chunk = chunk2.GetVaultFile(iEntryIndex);
-		if ((chunk.mStatus & 1) != 0 || (chunk.mStatus & 0x40) != 0)
+		WelnoVik.VaultFile file = history.GetVaultFile(iEntryIndex);
+		if ((file.mStatus & WelnoVik.VaultDefs.STATUS_NOT_IN_VAULT) != 0 || (file.mStatus & WelnoVik.VaultDefs.STATUS_OUTSIDE_WORKSPACE) != 0)
 		{
 			return false;
 		}
@@ -1050,36 +1031,27 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool OnExploreUp(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
 	{
-		WelnoVik.VaultFolder chunk = null;
-		Vault7WebServices.VaultDocumentService.Folder chunk2 = null;
-		Vault7WebServices.VaultDocumentService.Folder chunk3 = null;
-		WelnoVik.VaultFolderList chunk4 = null;
-
-		chunk2 = null;
-		chunk = null;
-		chunk3 = null;
 		if (pIWelnoVikExploreDialog == null)
 		{
 			return false;
 		}
-		chunk4 = WelnoVik.VaultFolderList.GetVaultFolderList();
-		chunk = chunk4.GetVaultFolder(*(int*)((nint)e - 20 + 464));
-		if (chunk == null)
+		WelnoVik.VaultFolder exploreFolder = WelnoVik.VaultFolderList.GetVaultFolderList().GetVaultFolder(*(int*)((nint)e - 20 + 464));
+		if (exploreFolder == null)
 		{
 			return false;
 		}
-		chunk2 = chunk.GetParent();
-		if (chunk2 == null)
+		Vault7WebServices.VaultDocumentService.Folder parent = exploreFolder.GetParent();
+		if (parent == null)
 		{
 			return false;
 		}
 		// As in path selection, the root id is saved for Back before the view changes.
-		chunk3 = chunk.GetRoot();
-		if (chunk3 != null)
+		Vault7WebServices.VaultDocumentService.Folder root = exploreFolder.GetRoot();
+		if (root != null)
 		{
-			*(long*)((nint)e - 20 + 472) = chunk3.Id;
+			*(long*)((nint)e - 20 + 472) = root.Id;
 		}
-		chunk.BuildCache(chunk2);
+		exploreFolder.BuildCache(parent);
 		return FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
@@ -1108,10 +1080,6 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool OnExploreBack(WelnoVik.ATSProvider* e, IWelnoVikExploreDialog* pIWelnoVikExploreDialog)
 	{
-		WelnoVik.VaultFolder chunk = null;
-		WelnoVik.VaultFolderList chunk2 = null;
-
-		chunk = null;
 		if (pIWelnoVikExploreDialog == null)
 		{
 			return false;
@@ -1120,11 +1088,10 @@ internal partial class Module1
 		{
 			return false;
 		}
-		chunk2 = WelnoVik.VaultFolderList.GetVaultFolderList();
-		chunk = chunk2.GetVaultFolder(*(int*)((nint)e - 20 + 464));
-		long num = *(long*)((nint)e - 20 + 472);
+		WelnoVik.VaultFolder exploreFolder = WelnoVik.VaultFolderList.GetVaultFolderList().GetVaultFolder(*(int*)((nint)e - 20 + 464));
+		long lFolderId = *(long*)((nint)e - 20 + 472);
 		*(long*)((nint)e - 20 + 472) = -1;
-		chunk.BuildCache(num);
+		exploreFolder.BuildCache(lFolderId);
 		return FillExploreDialog((WelnoVik.ATSProvider*)((nint)e - 20), pIWelnoVikExploreDialog);
 	}
 
@@ -1266,7 +1233,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int DefaultDomainCallback(void* cookie)
 	{
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
