@@ -1240,9 +1240,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsPerProcessInitializationNeeded()
 	{
-		int num;
-		num = ((HasPerProcessState() && !PerProcessStageDone) || (HasNativeState() && !NativeStageDone && __native_startup_state == __enative_startup_state.__uninitialized)) ? 1 : 0;
-		return (byte)num != 0;
+		return (HasPerProcessState() && !PerProcessStageDone) || (HasNativeState() && !NativeStageDone && __native_startup_state == __enative_startup_state.__uninitialized);
 	}
 
 	internal static void ResetInitialized()
@@ -1489,9 +1487,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasAppDomainAnchor()
 	{
-		int num;
-		num = ((GetAppDomainAnchor() != null) ? 1 : 0);
-		return (byte)num != 0;
+		return GetAppDomainAnchor() != null;
 	}
 
 	/// <summary>
